@@ -31,8 +31,7 @@ public class Rules
         Assert.True(page.Open("Level3"));
         Assert.Null(IapPopUp.Instance);
 
-        bool opened = false;
-        page.Open("Level4");
+        Assert.False(page.Open("Level4"));
         Assert.NotNull(IapPopUp.Instance);
         IapPopUp.Instance.Buy();
         Engine.Run(0.5f);
@@ -40,7 +39,7 @@ public class Rules
         Assert.False(UnlockManager.instance.GetUnlockAllLevel());
 
         Store.GrantForTest("Full_Level");
-        opened = false;
+        bool opened = false;
         var popup = IapPopUp.Show(IapPopUp.IapShopType.Full_Level, () => opened = true);
         popup.Buy();
         Engine.Run(0.5f);
