@@ -31,7 +31,7 @@ public class MakeupPageManager : GamePageManager
     protected override void OnLoadingRemoved()
     {
         ModuleManager.Instance.EnterModule("libiistyle_core_makeup", false);
-        ShowSceneLock("Level4", () => {
+        ShowSceneLock("Level3", () => {
             AudioManager.Instance.PlaySoundEffect("lv3/1");
             viewController.ShowModels();
         });
