@@ -178,7 +178,7 @@ public class HandViewController : BaseView
 
 
 
-        var fingerTouchs = touchContainer.GetComponentsInChildren<SpriteTouch>();
+        var fingerTouchs = touchContainer.GetComponentsInChildren<SpriteTouch>(true);
         for (int i = 0; i < fingerTouchs.Length; i++)
         {
             var temp = fingerTouchs[i];
