@@ -48,7 +48,7 @@ public class NormalModel : BaseView {
     /// changes the sprite but leaves m_shirtIdx as it was. The same rule holds for every Change
     /// method below.
     /// </summary>
-    public void ChangeShirt(int idx, bool isPlayEffect = false) {
+    public void ChangeShirt(int idx, bool isPlayEffect = true) {
         if (isPlayEffect) {
             m_shirtIdx = idx;
         }
@@ -69,7 +69,7 @@ public class NormalModel : BaseView {
             shirt.gameObject.SetActive(false);
         }
     }
-    public void ChangePant(int idx, bool isPlayEffect = false) {
+    public void ChangePant(int idx, bool isPlayEffect = true) {
         if (isPlayEffect) {
             m_pantIdx = idx;
         }
@@ -86,7 +86,7 @@ public class NormalModel : BaseView {
             pant.gameObject.SetActive(false);
         }
     }
-    public void ChangeSock(int idx, bool isPlayEffect = false) {
+    public void ChangeSock(int idx, bool isPlayEffect = true) {
         if (isPlayEffect) {
             m_sockIdx = idx;
         }
@@ -105,7 +105,7 @@ public class NormalModel : BaseView {
         }
 
     }
-    public void ChangeShoes(int idx, bool isPlayEffect = false) {
+    public void ChangeShoes(int idx, bool isPlayEffect = true) {
         if (isPlayEffect) {
             m_shoeIdx = idx;
         }
@@ -127,7 +127,7 @@ public class NormalModel : BaseView {
     /// The dress and the shirt or pants are separate renderers, and nothing here hides one when the
     /// other is chosen.
     /// </summary>
-    public void ChangeDress(int idx, bool isPlayEffect = false) {
+    public void ChangeDress(int idx, bool isPlayEffect = true) {
         if (isPlayEffect) {
             m_dressIdx = idx;
         }
@@ -146,7 +146,7 @@ public class NormalModel : BaseView {
         }
     }
 
-    public void ChangeNecklace(int idx, bool isPlayEffect = false) {
+    public void ChangeNecklace(int idx, bool isPlayEffect = true) {
         if (isPlayEffect) {
             m_neclaceIdx = idx;
         }
