@@ -23,15 +23,6 @@ namespace DG.Tweening
             });
         }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
-        {
-            return TweenManager.Create<Vector2, Vector2, VectorOptions>(target, duration, () =>
-            {
-                Vector2 from = target.anchoredPosition;
-                return e => target.anchoredPosition = new Vector2(ShortcutExtensions.Lerp(from.x, endValue.x, e), ShortcutExtensions.Lerp(from.y, endValue.y, e));
-            });
-        }
-
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return TweenManager.Create<Vector2, Vector2, VectorOptions>(target, duration, () =>

@@ -17,20 +17,6 @@ namespace DG.Tweening
             });
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration)
-        {
-            return TweenManager.Create<Vector3, Vector3, VectorOptions>(target, duration, () =>
-            {
-                float from = target.position.x;
-                return e =>
-                {
-                    Vector3 p = target.position;
-                    p.x = Lerp(from, endValue, e);
-                    target.position = p;
-                };
-            });
-        }
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration)
         {
             return TweenManager.Create<Vector3, Vector3, VectorOptions>(target, duration, () =>
