@@ -53,6 +53,7 @@ namespace Scenes
                 Kit.Wire(bottle.onBeginDrag, view, "OnStartBubbleTool");
                 Kit.Wire(bottle.onComplete, view, "OnAddBubbleOver");
             }
+            Kit.Lock(view.bubbleTool2);
             var shower = Tool<FoamCleanTool>("Shower", Group("Shower", pages[0]), 0);
             shower.foamTool = view.bubbleTool1;
             Kit.Wire(shower.onComplete, view, "OnCleanFoamOver");
@@ -66,6 +67,7 @@ namespace Scenes
                 Kit.Wire(brush.onBeginDrag, view, "OnStartScribble");
                 Kit.Wire(brush.onComplete, view, "OnScribbleMaskOver");
             }
+            Kit.Lock(view.maskTool2);
             view.showerForMask = Tool<ScribbleCleanTool>("Shower", Group("Shower", pages[1]), 0);
             Kit.Wire(view.showerForMask.onComplete, view, "OnShowerCleanMaskOver");
             Kit.Wire(view.showerForMask.onEndDrag, view, "OnEnd");

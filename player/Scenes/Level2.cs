@@ -43,6 +43,7 @@ namespace Scenes
                 Kit.Wire(bottle.onEndDrag, view, "OnEndBubbleHand");
                 Kit.Wire(bottle.onComplete, view, "AddFoamOver");
             }
+            Kit.Lock(view.bottleTool2);
             shower.foamTool = view.bottleTool1;
             Kit.Wire(shower.onComplete, view, "FoamCleanOver");
             Kit.Wire(view.drierTool.onHover, view, "OnHoverHairWaterDrier");
@@ -121,7 +122,9 @@ namespace Scenes
             for (int i = 1; i <= 2; i++)
             {
                 var icon = Kit.Ui(prefix + i, bar.transform, 0, 160 - i * 110, 120, 100);
-                Kit.Wire(icon.AddComponent<ToolIconButton>().onClickEvent, view, method, icon);
+                var button = icon.AddComponent<ToolIconButton>();
+                Kit.Wire(button.onClickEvent, view, method, icon);
+                if (i == 2) Kit.Lock(button);
             }
             bar.SetActive(false);
             return Rt(bar);

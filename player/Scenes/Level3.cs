@@ -59,7 +59,9 @@ namespace Scenes
                 {
                     var icon = Kit.Ui(s_tools[i].ToLower() + "_" + n, bar, 0, 240 - 120 * n);
                     icon.AddComponent<Toggle>().group = barGroup;
-                    Kit.Wire(icon.AddComponent<ToolIconButton>().onClickEvent, view, "Change" + s_tools[i], icon);
+                    var button = icon.AddComponent<ToolIconButton>();
+                    Kit.Wire(button.onClickEvent, view, "Change" + s_tools[i], icon);
+                    if (n == 3) Kit.Lock(button);
                 }
                 bar.gameObject.SetActive(false);
                 ui.iconBars[i] = bar;

@@ -64,7 +64,9 @@ namespace Scenes
                 {
                     var icon = Kit.Ui(s_items[k][i], bar, 0, 120 - i * 120, 100, 100);
                     icon.AddComponent<Toggle>().group = barGroup;
-                    Kit.Wire(icon.AddComponent<ToolIconButton>().onClickEvent, view, s_steps[k], icon);
+                    var button = icon.AddComponent<ToolIconButton>();
+                    Kit.Wire(button.onClickEvent, view, s_steps[k], icon);
+                    if (i == s_items[k].Length - 1) Kit.Lock(button);
                 }
                 bar.gameObject.SetActive(false);
                 ui.iconBars[k] = bar;

@@ -63,7 +63,9 @@ namespace Scenes
             for (int i = 0; i < icons.Length; i++)
             {
                 var icon = Kit.Ui(icons[i], bar.transform, 110 * i - 55 * (icons.Length - 1), 0);
-                Kit.Wire(icon.AddComponent<ToolIconButton>().onClickEvent, popup, method, icon);
+                var button = icon.AddComponent<ToolIconButton>();
+                Kit.Wire(button.onClickEvent, popup, method, icon);
+                if (i == icons.Length - 1) Kit.Lock(button);
                 var texture = new Texture2D(80, 80);
                 texture.name = icons[i];
                 var image = Kit.Ui("Icon", icon.transform, 0, 0, 80, 80).GetComponent<Image>();

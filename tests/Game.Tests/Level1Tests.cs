@@ -40,9 +40,9 @@ public class Level1Tests
     {
         string m = "model" + g + "/spa/";
         Pick(g);
-        Drag("page1/Bubble/Tool" + g, m + "mask/mainPainter", 2, 2);
+        Drag("page1/Bubble/Tool1", m + "mask/mainPainter", 2, 2);
         Drag("page1/Shower/Shower", m + "mask/mainPainter", 2, 2);
-        Drag("page2/Mask/Tool" + g, m + "mask/mainPainter", 2, 2);
+        Drag("page2/Mask/Tool1", m + "mask/mainPainter", 2, 2);
         Drag("page2/Shower/Shower", m + "mask/mainPainter", 2, 2);
         Drag("page3/EyeMask/Pad1", m + "eyemask/colliderLeft");
         Drag("page3/EyeMask/Pad2", m + "eyemask/colliderRight");
@@ -107,7 +107,7 @@ public class Level1Tests
         Pick(1);
         var check = GameObject.Find("model1/spa/mask/mainPainter").GetComponent<PaintCompleteChecker>();
         SkipTo(2);
-        Drag("page2/Mask/Tool2", "model1/spa/mask/mainPainter", 2, 2);
+        Drag("page2/Mask/Tool1", "model1/spa/mask/mainPainter", 2, 2);
         Assert.Equal(1, Count("Scribble Over"));
         Assert.Equal(0, check.Progress);
 

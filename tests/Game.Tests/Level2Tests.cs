@@ -30,7 +30,8 @@ public class Level2Tests
         Runner.Wait(1.5f);
     }
 
-    static void PlayGirl(int girl, int style, int colour)
+    // The open style and colour, 1: the last icon of each bar is locked.
+    static void PlayGirl(int girl)
     {
         string water = View + "model" + girl + "/water";
         Pick(girl);
@@ -43,13 +44,11 @@ public class Level2Tests
         Runner.Wait(1.5f);
         Assert.Contains(" a=0 ", Runner.Show(water));
         Runner.Tap(Second + "styleTab");
-        Runner.Tap(Second + "content/styles/hairstyle_" + style);
+        Runner.Tap(Second + "content/styles/hairstyle_1");
         Runner.Tap(Second + "colorTab");
-        Runner.Tap(Second + "content/colors/haircolor_" + colour);
+        Runner.Tap(Second + "content/colors/haircolor_1");
         Runner.Wait(0.5f);
-        string container = View + "model" + girl + "/HairStyleContainer/";
-        Assert.Contains("sprite=hairpage/hair/" + style + "/" + colour + ".png", Runner.Show(container + "hair_" + style));
-        Assert.Contains(" inactive", Runner.Show(container + "hair_1"));
+        Assert.Contains("sprite=hairpage/hair/1_1/1.png", Runner.Show(View + "model" + girl + "/HairStyleContainer/hair_1/q"));
         Assert.Contains(" active", Runner.Show(Second + "colorTab/ok"));
         Runner.Tap("Canvas/ui/backBtn");
         Runner.Wait(1.5f);
@@ -64,15 +63,14 @@ public class Level2Tests
         Assert.DoesNotContain("sound lv2/0", Runner.Lines);
 
         Boot();
-        PlayGirl(1, 2, 2);
+        PlayGirl(1);
         Assert.False(GameObject.Find("Canvas/ui/okBtn"));
-        PlayGirl(2, 2, 1);
+        PlayGirl(2);
         Assert.Equal(new[] { "AddFoamOver", "FoamCleanOver", "AddFoamOver", "FoamCleanOver" },
             Runner.Lines.Where(l => l.EndsWith("Over")));
         Assert.Equal(2, Runner.Lines.Count(l => l == "sound lv2/3"));
-        Assert.Equal(2, ModelController.m_recordId1["haircolor"]);
-        Assert.Equal(2, ModelController.m_recordId2["hairstyle"]);
-        Assert.Equal(1, ModelController.m_recordId2["haircolor"]);
+        Assert.Equal(1, ModelController.m_recordId1["hairstyle"]);
+        Assert.Equal(1, ModelController.m_recordId2["hairstyle"]);
         Assert.Equal(3, UnlockManager.instance.GetUnlockMapLevel());
 
         Runner.Tap("Canvas/ui/okBtn");

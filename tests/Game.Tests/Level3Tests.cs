@@ -48,14 +48,14 @@ public class Level3Tests
                 Runner.Tap(Bench + tool);
                 Runner.Tap(Bench + tool);
                 Runner.Wait(1);
-                Runner.Tap(Bench + "secondBar/content/" + tool + "Bar/" + tool + "_" + (g + 1));
+                Runner.Tap(Bench + "secondBar/content/" + tool + "Bar/" + tool + "_" + g);
                 Runner.Wait(0.5f);
                 Assert.Contains("scale=(1,1,1)", Runner.Show(Bench + tool + "/ok"));
             }
             Assert.Contains("backBtn active", Runner.Show("Canvas/ui/backBtn"));
-            Assert.Contains("eyeshadow_s=makeup/eyeshadow/g" + g + "/eyeshadow_s/" + (g + 1) + ".png", Runner.Show(Girls + "model" + g + "/armature"));
-            Assert.Contains("g1_mouth2_x=makeup/lip/lip_x/g" + g + "/" + (g + 1) + ".png", Runner.Show(Girls + "model" + g + "/armature"));
-            Assert.Equal(g + 1, (g == 1 ? ModelController.m_recordId1 : ModelController.m_recordId2)["lip"]);
+            Assert.Contains("eyeshadow_s=makeup/eyeshadow/g" + g + "/eyeshadow_s/" + g + ".png", Runner.Show(Girls + "model" + g + "/armature"));
+            Assert.Contains("g1_mouth2_x=makeup/lip/lip_x/g" + g + "/" + g + ".png", Runner.Show(Girls + "model" + g + "/armature"));
+            Assert.Equal(g, (g == 1 ? ModelController.m_recordId1 : ModelController.m_recordId2)["lip"]);
             Runner.Tap(Bench + "zoomOut");
             Runner.Wait(1);
             Assert.Contains("pos=(0,0,0) scale=(1,1,1)", Runner.Show("MakeupPageManager/view/Container"));

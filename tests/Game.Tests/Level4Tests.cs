@@ -24,7 +24,7 @@ public class Level4Tests
         Runner.Wait(1.5f);
     }
 
-    /// <summary>Tab k (1..6) shows its bar; then the item's icon.</summary>
+    /// <summary>Tab k (1..6) shows its bar; then the item's icon (the bar's last one is locked).</summary>
     static void Put(int k, string item)
     {
         Runner.Tap(Bench + "tab" + k);
@@ -40,7 +40,7 @@ public class Level4Tests
     {
         Start();
         Assert.Contains("sound lv4/0", Runner.Lines);
-        string[] outfit = { "dress_3", "jacket_1", "pant_2", "shoes_2", "socks_1", "necklace_2" };
+        string[] outfit = { "dress_3", "jacket_1", "pant_1", "shoes_1", "socks_1", "necklace_1" };
         foreach (int girl in new[] { 2, 1 })
         {
             Pick(girl);
@@ -57,16 +57,16 @@ public class Level4Tests
         Assert.Equal("MapPage", Engine.ActiveScene);
         foreach (var record in new[] { ModelController.m_recordId1, ModelController.m_recordId2 })
         {
-            Assert.Equal("dress=0 jacket=1 pant=2 shoe=2 socks=1 necklace=2",
+            Assert.Equal("dress=0 jacket=1 pant=1 shoe=1 socks=1 necklace=1",
                 string.Join(" ", new[] { "dress", "jacket", "pant", "shoe", "socks", "necklace" }.Select(x => x + "=" + record[x])));
         }
 
         // Worn again on the next page that shows them (Level5 and Level6 call the same ShowDressup).
         Loading.Create("Level4");
         Runner.Wait(2);
-        Assert.Contains("shirt_r_2=dressup/shirt/shirt_r_2/1_r_2.png bottoms=dressup/bottoms/2.png shoes_l=dressup/shoe/shoes_l/2.png", Slots(1));
+        Assert.Contains("shirt_r_2=dressup/shirt/shirt_r_2/1_r_2.png bottoms=dressup/bottoms/1.png shoes_l=dressup/shoe/shoes_l/1.png", Slots(1));
         Assert.Contains("dress=transparent", Slots(2));
-        Assert.Contains("necklace=dressup/necklace/2.png", Slots(2));
+        Assert.Contains("necklace=dressup/necklace/1.png", Slots(2));
     }
 
     [Fact]
@@ -74,9 +74,9 @@ public class Level4Tests
     {
         Start();
         Pick(1);
-        string[] items = { "dress_1", "jacket_2", "pant_1", "shoes_2", "socks_2", "necklace_1" };
-        string[] slots = { "dress_r_2=dressup/dress/dress_r_2/1.png", "shirt_l_2=dressup/shirt/shirt_l_2/2_l_2.png",
-            "bottoms=dressup/bottoms/1.png", "shoes_r=dressup/shoe/shoes_r/2.png", "sock_l=dressup/sock/sock_l/2.png",
+        string[] items = { "dress_1", "jacket_1", "pant_1", "shoes_1", "socks_1", "necklace_1" };
+        string[] slots = { "dress_r_2=dressup/dress/dress_r_2/1.png", "shirt_l_2=dressup/shirt/shirt_l_2/1_l_2.png",
+            "bottoms=dressup/bottoms/1.png", "shoes_r=dressup/shoe/shoes_r/1.png", "sock_l=dressup/sock/sock_l/1.png",
             "necklace=dressup/necklace/1.png" };
         string[] anchors = { "dressPos", "jacketPos", "pantPos", "shoePos", "socksPos", "necklacePos" };
         for (int k = 1; k <= 6; k++)
@@ -99,22 +99,24 @@ public class Level4Tests
         Start();
         Pick(1);
         var record = ModelController.m_recordId1;
+        var view = DressPageManager.Instance.viewController;
         // Init put the default dress 1 on and left jacket and pants at 0: a jacket adds pants 1.
-        Put(2, "jacket_2");
+        // Jacket 2, the bar's locked icon, goes straight to the view.
+        view.ChangeJacket(new GameObject("jacket_2"));
         Assert.Equal((0, 2, 1), (record["dress"], record["jacket"], record["pant"]));
         Assert.Contains("dress=transparent", Slots(1));
         Assert.Contains("bottoms=dressup/bottoms/1.png", Slots(1));
         // Pants over a worn jacket keep it.
-        Put(3, "pant_2");
-        Assert.Equal((0, 2, 2), (record["dress"], record["jacket"], record["pant"]));
+        Put(3, "pant_1");
+        Assert.Equal((0, 2, 1), (record["dress"], record["jacket"], record["pant"]));
 
         Put(1, "dress_1");
         Assert.Equal((1, 0, 0), (record["dress"], record["jacket"], record["pant"]));
         Assert.Contains("shirt=transparent", Slots(1));
         Assert.Contains("bottoms=transparent", Slots(1));
         // Pants after the dress add jacket 1.
-        Put(3, "pant_2");
-        Assert.Equal((0, 1, 2), (record["dress"], record["jacket"], record["pant"]));
+        Put(3, "pant_1");
+        Assert.Equal((0, 1, 1), (record["dress"], record["jacket"], record["pant"]));
         Assert.Contains("shirt=dressup/shirt/shirt/1.png", Slots(1));
     }
 
@@ -129,7 +131,8 @@ public class Level4Tests
         Assert.Contains("dress=dressup/dress/dress/3.png dress_l_1=dressup/dress/dress_l_1/3.png dress_l_2=transparent", Slots(2));
         Assert.Contains(" inactive", Runner.Show(dress7));
 
-        Put(1, "dress_7");
+        // Dress 7, the bar's locked icon, goes straight to the view.
+        DressPageManager.Instance.viewController.ChangeDress(new GameObject("dress_7"));
         Assert.Contains(" active", Runner.Show(dress7));
         Assert.Contains("dress=transparent dress_l_1=transparent dress_l_2=transparent dress_r_1=transparent dress_r_2=transparent", Slots(2));
 

@@ -113,7 +113,9 @@ public class Level5Tests
         Assert.Equal(20, popup.stickerContainer1.childCount);
         Assert.Equal(1, Count("sound UI/Error"));
 
-        Runner.Tap(Bar + "stickerIcons1/sticker1_0");
+        // The zero is the bar's locked last icon: straight to the popup.
+        popup.AddDecoration1(Runner.Find(Bar + "stickerIcons1/sticker1_0"));
+        Runner.Wait(0.1f);
         Assert.Equal(0, popup.stickerContainer1.childCount);
     }
 
