@@ -11,14 +11,6 @@ public class Loading : MonoBehaviour
     private static Loading s_loading;
 
     /// <summary>
-    /// Frames to wait before deciding the scene did not load.
-    /// </summary>
-    private const int LOAD_FRAMES = 2;
-
-    private string m_sceneName;
-    private int m_frames = 0;
-
-    /// <summary>
     /// True while the loading screen is up.
     /// </summary>
     public static bool IsShowing
@@ -45,7 +37,6 @@ public class Loading : MonoBehaviour
             Destroy(s_loading.gameObject);
         }
         s_loading = go.AddComponent<Loading>();
-        s_loading.m_sceneName = sceneName;
         SceneManager.LoadScene(sceneName);
     }
 
@@ -58,18 +49,6 @@ public class Loading : MonoBehaviour
         {
             Destroy(s_loading.gameObject);
             s_loading = null;
-        }
-    }
-
-    /// <summary>
-    /// A scene that could not be loaded leaves the old one running: the screen must not stay then.
-    /// </summary>
-    private void Update()
-    {
-        m_frames++;
-        if (m_frames >= LOAD_FRAMES && SceneManager.GetActiveScene().name != m_sceneName)
-        {
-            Remove();
         }
     }
 }

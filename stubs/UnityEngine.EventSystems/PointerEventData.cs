@@ -18,7 +18,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
-        public int pointerId { get; set; }
         public InputButton button { get; set; }
 
         // The object that took the press (down handler, else click handler), the one being
@@ -31,16 +30,5 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerPressRaycast { get; set; }
         public bool eligibleForClick { get; set; }
         public bool dragging { get; set; }
-
-        // The UI is seen through the main camera.
-        public Camera pressEventCamera
-        {
-            get { return Camera.main; }
-        }
-
-        public Camera enterEventCamera
-        {
-            get { return Camera.main; }
-        }
     }
 }

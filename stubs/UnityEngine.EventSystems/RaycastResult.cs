@@ -7,10 +7,5 @@ namespace UnityEngine.EventSystems
         // The point under the pointer on the hit element's plane.
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return gameObject != null; }
-        }
     }
 }

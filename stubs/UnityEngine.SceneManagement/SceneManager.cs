@@ -8,10 +8,5 @@ namespace UnityEngine.SceneManagement
         {
             Engine.PendingScene = sceneName;
         }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(Engine.ActiveScene);
-        }
     }
 }

@@ -94,11 +94,6 @@ namespace UnityEngine
                     Engine.Refresh(b);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour

@@ -136,10 +136,5 @@ namespace UnityEngine
         {
             return layerName == null ? -1 : Array.IndexOf(s_Names, layerName);
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
-        }
     }
 }

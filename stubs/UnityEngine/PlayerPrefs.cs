@@ -10,10 +10,10 @@ namespace UnityEngine
 {
     public class PlayerPrefs
     {
-        static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+        static readonly Dictionary<string, int> s_Values = new Dictionary<string, int>();
         static string s_FilePath;
 
-        // The file the prefs live in (lines "i|f|s<TAB>key<TAB>value"); null keeps them in memory only.
+        // The file the prefs live in (lines "i<TAB>key<TAB>value"); null keeps them in memory only.
         public static string FilePath
         {
             get { return s_FilePath; }
@@ -26,15 +26,8 @@ namespace UnityEngine
                 foreach (string line in File.ReadAllLines(value))
                 {
                     string[] parts = line.Split('\t');
-                    if (parts.Length != 3)
-                        continue;
-                    string key = Unescape(parts[1]), text = Unescape(parts[2]);
-                    if (parts[0] == "i")
-                        s_Values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-                    else if (parts[0] == "f")
-                        s_Values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-                    else
-                        s_Values[key] = text;
+                    if (parts.Length == 3 && parts[0] == "i")
+                        s_Values[Unescape(parts[1])] = int.Parse(parts[2], CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -44,46 +37,15 @@ namespace UnityEngine
             s_Values.Clear();
         }
 
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return s_Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            s_Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            s_Values.Clear();
-            Save();
-        }
-
-        static void Set(string key, object value)
+        public static void SetInt(string key, int value)
         {
             s_Values[key] = value;
             Save();
+        }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return s_Values.TryGetValue(key, out int i) ? i : defaultValue;
         }
 
         public static void Save()
@@ -91,11 +53,9 @@ namespace UnityEngine
             if (s_FilePath == null)
                 return;
             var sb = new StringBuilder();
-            foreach (KeyValuePair<string, object> pair in s_Values)
+            foreach (KeyValuePair<string, int> pair in s_Values)
             {
-                string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string text = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
-                sb.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(text)).Append('\n');
+                sb.Append("i\t").Append(Escape(pair.Key)).Append('\t').Append(pair.Value.ToString(CultureInfo.InvariantCulture)).Append('\n');
             }
             File.WriteAllText(s_FilePath, sb.ToString());
         }

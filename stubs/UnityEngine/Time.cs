@@ -66,11 +66,6 @@ namespace UnityEngine
             }
         }
 
-        public static string persistentDataPath
-        {
-            get { return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-persistent-data")).FullName; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
@@ -87,11 +82,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Engine.Print(Text(message));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Engine.Print("warning: " + Text(message));
         }
 
         public static void LogError(object message)

@@ -219,22 +219,12 @@ namespace UnityEngine
             return null;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Engine.s_Roots.IndexOf(m_GameObject);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent != null)
                 Move(m_Parent.m_Children, this, index);
             else if (!m_GameObject.m_Asset)
                 Move(Engine.s_Roots, m_GameObject, index);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()
@@ -262,12 +252,6 @@ namespace UnityEngine
         {
             get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
             set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
         }
 
         public Vector2 sizeDelta
