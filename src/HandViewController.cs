@@ -430,10 +430,11 @@ public class HandViewController : BaseView
         string pathRGB = string.Format("level6/finger/form/{0}.png", idx * 2 - 1);
         StartCoroutine(LoadTexture(pathAlpha, (t) =>
         {
-            // The new shape is applied to all five nails, not only the one being designed.
+            // The new shape is applied to all five nails, not only the one being designed, which
+            // sits in the finger view while its finger is open.
             for (int i = 1; i <= 5; i++)
             {
-                var nail1 = handNailsContainer.Find(string.Format("{0}", i));
+                var nail1 = handNailsContainer.Find(string.Format("{0}", i)) ?? fingerContainer.Find(string.Format("{0}", i));
                 var rt = nail1.Find("canvas").GetComponent<RenderTexturePainter>();
                 rt.maskTexture = t;
 
@@ -443,14 +444,14 @@ public class HandViewController : BaseView
                 maskSr.sprite = nailSr.sprite;
                 var nailCollisions = nail1.Find("nailCollisions");
                 // nailCollisions holds six children, one per shape. Only the child for this shape
-                // (idx 1 to 6) stays active, so later drops are tested against the matching
-                // outline.
+                // (idx 1 to 6) stays active, and the designed nail's becomes nailRange, so later
+                // drops are tested against the matching outline.
                 for (int j = 0; j < 6; j++)
                 {
                     if (j + 1 == idx)
                     {
                         nailCollisions.GetChild(j).gameObject.SetActive(true);
-                        nailRange = nailCollisions.GetChild(j).GetComponent<Collider2D>();
+                        if (i == m_curDesignFingerIdx) nailRange = nailCollisions.GetChild(j).GetComponent<Collider2D>();
                     }
                     else
                     {
@@ -463,7 +464,7 @@ public class HandViewController : BaseView
         {
             for (int i = 1; i <= 5; i++)
             {
-                var nail1 = handNailsContainer.Find(string.Format("{0}", i));
+                var nail1 = handNailsContainer.Find(string.Format("{0}", i)) ?? fingerContainer.Find(string.Format("{0}", i));
                 var nailSr = nail1.Find("nail_1").GetComponent<SpriteRenderer>();
                 nailSr.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.one * 0.5f);
 

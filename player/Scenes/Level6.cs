@@ -111,13 +111,16 @@ namespace Scenes
             ui.iconBars = bars;
             view.colorIcons = bars[4];
 
-            // The tabs, each with its tool voice. The shape is a hand tab: ChangeNailShape finds all
-            // five nails on the hand, and the hand tabs carry the four ticks of steps 1 to 4.
+            // The tabs, each with its tool voice: ring, hand stickers and bracelet on the hand panel,
+            // the shape and the rest on the finger panel. The shape and the hand tabs carry the four
+            // ticks of steps 1 to 4.
             ui.benchOkArray = new RectTransform[4];
             string[] tabs = { "shape", "ring", "handTag", "bracelet", "color", "shading", "nailDeco", "nailTag" };
             for (int i = 0; i < tabs.Length; i++)
             {
-                var tab = Kit.Ui(tabs[i], i < 4 ? handPanel : fingerPanel, 0, 180 - (i % 4) * 120);
+                bool onHand = i > 0 && i < 4;
+                int slot = i == 0 ? 0 : onHand ? i - 1 : i - 3;
+                var tab = Kit.Ui(tabs[i], onHand ? handPanel : fingerPanel, 0, 240 - slot * 120);
                 tab.AddComponent<Toggle>().group = tab.transform.parent.GetComponent<ToggleGroup>();
                 var click = tab.AddComponent<UITouchScale>().onTouchClick;
                 Kit.Wire(click, ui, "ShowSecondBar", bars[i]);

@@ -45,7 +45,6 @@ public class Level6Tests
     static void DesignHand(int girl, string item)
     {
         Pick(girl);
-        Use("hand", "shape", item);
         Use("hand", "ring", item);
         Use("hand", "handTag", item);
         Use("hand", "bracelet", item);
@@ -59,6 +58,7 @@ public class Level6Tests
         Assert.Contains("ring/1.png", Runner.Show(Hand(1) + "/ring"));
         Assert.Contains("scale=(1,1,1)", Runner.Show(B + "/hand/bracelet/ok"));
         Finger(1, 3);
+        Use("finger", "shape", "1");
         Use("finger", "color", "-1");
         Runner.Drag(F + "/3/canvas", F + "/3/canvas", 1);
         var canvas = Runner.Find(F + "/3/canvas").GetComponent<RenderTexturePainter>().canvasTexture;
@@ -76,6 +76,7 @@ public class Level6Tests
         // Her fingers answer taps too, though her hand was made under the hidden container.
         Finger(2, 2);
         Assert.Contains(F + "/2 active", Runner.Show(F + "/2"));
+        Use("finger", "shape", "2");
         Runner.Tap("Canvas/ui/handBtn");
         Runner.Wait(1.5f);
         Runner.Tap("Canvas/ui/backBtn");
@@ -98,7 +99,15 @@ public class Level6Tests
     {
         Open();
         Pick(1);
-        Use("hand", "shape", "3");
+        Finger(1, 3);
+        Use("finger", "shape", "3");
+        // A sticker dropped on the open nail is kept inside its new outline.
+        Use("finger", "nailDeco", "1");
+        Runner.Drag(F + "/3/nailDecorationContainer/nailDeco_1", F + "/3/canvas");
+        Runner.Wait(1);
+        Assert.Equal(new[] { "nailDeco_1" }, Names(F + "/3/nailDecorationContainer"));
+        Runner.Tap("Canvas/ui/handBtn");
+        Runner.Wait(1.5f);
         for (int i = 1; i <= 5; i++)
         {
             string nail = Hand(1) + "/handNailsContainer/" + i;
@@ -111,6 +120,7 @@ public class Level6Tests
             }
         }
         Assert.True(GamePageManager.gamePageInstance.STEP_1);
+        Assert.Equal(0, Engine.ErrorCount);
     }
 
     [Fact]
@@ -137,8 +147,8 @@ public class Level6Tests
     {
         Open();
         Pick(1);
-        Use("hand", "shape", "1");
         Finger(1, 2);
+        Use("finger", "shape", "1");
         Use("finger", "color", "1");
         Runner.Drag(F + "/2/canvas", F + "/2/canvas", 2);
 
