@@ -264,7 +264,7 @@ public class BgController : MonoBehaviour {
     /// </summary>
     protected void OnDestroy() {
         isEnteredMap = true;
-        lastX = dragTarget.position.x;
+        lastX = dragTarget.localPosition.x;
         lastDirect = moveDirect;
     }
 }

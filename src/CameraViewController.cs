@@ -46,7 +46,7 @@ public class CameraViewController : BaseView
     {
         m_HandTipQue.Kill();
         this.handTip.gameObject.SetActive(true);
-        this.handTip.GetComponentInChildren<Image>().color = Color.white;
+        this.handTip.GetComponentInChildren<Image>().color = new Color(1f, 1f, 1f, 0f);
         this.handTip.position = startPos;
         this.handTip.transform.SetAsLastSibling();
         m_HandTipQue = DOTween.Sequence();

@@ -161,7 +161,7 @@ public class HairUIController : MonoBehaviour
     {
         m_HandTipQue.Kill(false);
         handTip.gameObject.SetActive(true);
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        handTip.GetComponentInChildren<Image>().color = new Color(1f, 1f, 1f, 0f);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
 

@@ -185,6 +185,7 @@ public class HairViewController : BaseView
         bottleTool2.foamAddContainer = model.Find("foamContainer");
 
         bubbleParticle = model.Find("bubbles").GetComponent<Particle2DSystem>();
+        m_isAddFoamOver = false;
         m_isFoamCleanOver = false;
 
         // Slot 0 of the drier colliders is repointed at the chosen model's water sprite.
@@ -312,10 +313,10 @@ public class HairViewController : BaseView
         // The style number is the part of the object name after the last underscore; names without
         // a positive number are ignored.
         int newStyle = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1));
-        newHairStyle = newStyle;
 
         if (newStyle > 0)
         {
+            newHairStyle = newStyle;
             // A new style resets the colour to 1, so the saved colour is reset along with it.
             hairColorIdx = 1;
             ChangeHair(newHairStyle, hairColorIdx);

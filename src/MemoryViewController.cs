@@ -855,6 +855,7 @@ public class MemoryViewController : BaseView {
         {
             tryagin.gameObject.SetActive(false);
             tryagin.localScale = Vector3.zero;
+            textBoard.gameObject.SetActive(false);
             StartLevel();
         });
     }

@@ -131,19 +131,21 @@ public class ModelController : BaseView
             // leaving the old one showing.
             StartCoroutine(LoadTexture(path, (tx) =>
             {
+                if (recordId["dress"] != idx) return;
                 if (tx == null)
                 {
                     tx = transparentSprite.texture;
                 }
                 armature.ChangeSpriteMesh("dress", tx);
-                // Runs only after the texture loads. If index 7 is picked quickly after another
-                // index, a late callback here can hide dress7 again.
+                // Runs only after the texture loads. A late callback for a dress no longer picked
+                // returns above, so it cannot hide dress7 again.
                 armature.transform.Find("slots/dress7").gameObject.SetActive(false);
             }));
 
             string path_l1 = $"dressup/dress/dress_l_1/{idx}.png";
             StartCoroutine(LoadTexture(path_l1, (tx) =>
             {
+                if (recordId["dress"] != idx) return;
                 if (tx == null)
                 {
                     tx = transparentSprite.texture;
@@ -154,6 +156,7 @@ public class ModelController : BaseView
             string path_l2 = $"dressup/dress/dress_l_2/{idx}.png";
             StartCoroutine(LoadTexture(path_l2, (tx) =>
             {
+                if (recordId["dress"] != idx) return;
                 if (tx == null)
                 {
                     tx = transparentSprite.texture;
@@ -164,6 +167,7 @@ public class ModelController : BaseView
             string path_r1 = $"dressup/dress/dress_r_1/{idx}.png";
             StartCoroutine(LoadTexture(path_r1, (tx) =>
             {
+                if (recordId["dress"] != idx) return;
                 if (tx == null)
                 {
                     tx = transparentSprite.texture;
@@ -174,6 +178,7 @@ public class ModelController : BaseView
             string path_r2 = $"dressup/dress/dress_r_2/{idx}.png";
             StartCoroutine(LoadTexture(path_r2, (tx) =>
             {
+                if (recordId["dress"] != idx) return;
                 if (tx == null)
                 {
                     tx = transparentSprite.texture;

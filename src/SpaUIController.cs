@@ -113,9 +113,8 @@ public class SpaUIController : MonoBehaviour
         m_HandTipQue.Kill(false);
 
         handTip.gameObject.SetActive(true);
-        // The fade tweens leave alpha at 0, so the color is reset to opaque before the hand is
-        // shown again.
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        // The hand starts clear, so the fade-in shows it on every loop.
+        handTip.GetComponentInChildren<Image>().color = new Color(1f, 1f, 1f, 0f);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
 
@@ -289,8 +288,8 @@ public class SpaUIController : MonoBehaviour
         }
         else if(page == 6)
         {
-            // Example: a content height of 900 gives a list position of 900 - 644 = 256.
-            showBar.DOAnchorPosY(m_SecondContent.sizeDelta.y - 644, 0.2f);
+            // Example: a list height of 900 gives a list position of 900 - 644 = 256.
+            showBar.DOAnchorPosY(showBar.sizeDelta.y - 644, 0.2f);
         }
         //step OK
         if (page > 1)
