@@ -414,6 +414,8 @@ public class MemoryViewController : BaseView {
     /// </summary>
     void ShowNotFitClothes()
     {
+        // The decoys are not the player's picks, so the picks of an earlier level are cleared.
+        model.m_shirtIdx = model.m_pantIdx = model.m_dressIdx = model.m_neclaceIdx = model.m_sockIdx = model.m_shoeIdx = 0;
         if (m_targetShirtId > 0)
         {
             while (true)

@@ -122,6 +122,27 @@ public class Level7Tests
     }
 
     [Fact]
+    public void PicksOfTheLastLevelDoNotCountInTheNext()
+    {
+        Runner.Boot("Level7", null, 5);
+        UnlockManager.instance.SetMapLevel(7);
+        Runner.Wait(5);
+        var targets = Targets();
+        Runner.Wait(7);
+        foreach (var target in targets) Pick(target.Key, target.Value);
+        Runner.Tap(Ok);
+        Runner.Wait(9);
+        // Level 2 asks for the same outfit; the girl wears decoys and OK is tapped with no pick.
+        Assert.Equal(targets, Targets());
+        Runner.Wait(7);
+        Runner.Tap(Ok);
+        Runner.Wait(4);
+        Assert.Equal(1, Count("sound memory/success"));
+        Assert.Equal(2, Count("sound memory/failure"));
+        Assert.Contains("sprite=wrong", Runner.Show(Board + "shirtBtn/result"));
+    }
+
+    [Fact]
     public void TheOfferedIdsAlwaysHoldTheTarget()
     {
         Runner.Boot();
@@ -146,7 +167,7 @@ public class Level7Tests
         Start();
         var targets = Targets();
         Runner.Wait(7);
-        // Picks left over from other levels in the slots level 1 does not use.
+        // Picks in the slots level 1 does not use.
         var model = Runner.Find("MemoryPageManager/view/container/model").GetComponent<NormalModel>();
         model.m_dressIdx = 3;
         model.m_sockIdx = 4;
