@@ -136,12 +136,12 @@ public class HandViewController : BaseView
         }
 
         var fingerSr = fingerContainer.Find("finger").GetComponent<SpriteRenderer>();
-        string path = string.Format("level6/finger/{0}.png", id);
-        StartCoroutine(LoadSpriteAndReplace(path, fingerSr));
+        string fingerPath = string.Format("level6/finger/{0}.png", id);
+        StartCoroutine(LoadSpriteAndReplace(fingerPath, fingerSr));
 
         var handSr = handContainer.Find("hand").GetComponent<SpriteRenderer>();
-        string path2 = string.Format("level6/hand/{0}.png", id);
-        StartCoroutine(LoadSpriteAndReplace(path2, handSr));
+        string handPath = string.Format("level6/hand/{0}.png", id);
+        StartCoroutine(LoadSpriteAndReplace(handPath, handSr));
 
 
         m_selectedModelId = id;
@@ -181,15 +181,15 @@ public class HandViewController : BaseView
         var fingerTouchs = touchContainer.GetComponentsInChildren<SpriteTouch>(true);
         for (int i = 0; i < fingerTouchs.Length; i++)
         {
-            var temp = fingerTouchs[i];
+            var fingerTouch = fingerTouchs[i];
             // Listeners are cleared first because a reused container would otherwise call
-            // OnClickOneFinger once per earlier visit. temp is a fresh variable each loop, so each
-            // closure keeps its own touch object.
-            temp.onClick.RemoveAllListeners();
-            temp.onClick.AddListener(() =>
+            // OnClickOneFinger once per earlier visit. fingerTouch is a fresh variable each loop, so
+            // each closure keeps its own touch object.
+            fingerTouch.onClick.RemoveAllListeners();
+            fingerTouch.onClick.AddListener(() =>
             {
                 // Touch children must be named with the finger number, or int.Parse throws.
-                OnClickOneFinger(int.Parse(temp.name));
+                OnClickOneFinger(int.Parse(fingerTouch.name));
             });
         }
         rangeCollider = handContainer.Find("hand").GetComponent<Collider2D>();
@@ -263,7 +263,7 @@ public class HandViewController : BaseView
     }
     public void OnClickFingerMenuButton()
     {
-        bool isAll = false;
+        bool hasUndesigned = false;
         // The first finger not yet designed opens, in order 1 to 5. Once all five are done, a
         // random one is picked; Random.Range with ints excludes the upper bound, so the result is
         // 1 to 5.
@@ -272,12 +272,12 @@ public class HandViewController : BaseView
             if (m_isFingersDesigned[i] == false)
             {
                 OnClickOneFinger(i + 1);
-                isAll = true;
+                hasUndesigned = true;
                 break;
             }
         }
 
-        if (!isAll)
+        if (!hasUndesigned)
         {
             OnClickOneFinger(UnityEngine.Random.Range(1, 6));
         }
@@ -312,7 +312,7 @@ public class HandViewController : BaseView
         handContainer.gameObject.SetActive(false);
 
         // The nail is moved rather than copied from the hand into the finger view under the same
-        // name ("1" to "5"). SwitchToHand finds it there by that name and CloneNailToHand moves it
+        // name ("1" to "5"). SwitchToHand finds it there by that name and MoveNailToHand moves it
         // back, so the name must stay the plain finger number.
         var nailContainer = handNailsContainer.Find(string.Format("{0}", idx));
         nailContainer.SetParent(fingerContainer);
@@ -386,7 +386,7 @@ public class HandViewController : BaseView
         {
             var nailContainer = fingerContainer.Find(string.Format("{0}", m_curDesignFingerIdx));
 
-            CloneNailToHand(nailContainer, m_curDesignFingerIdx);
+            MoveNailToHand(nailContainer, m_curDesignFingerIdx);
             GamePageManager.gamePageInstance.PlaySuccessSmallParticle(touchContainer.Find(string.Format("{0}", m_curDesignFingerIdx)).position);
         }
         // Returning to the hand counts as finishing the finger design step; CheckCompleteAll
@@ -399,8 +399,8 @@ public class HandViewController : BaseView
     {
         // Button names end in "_" followed by the shape number; a name without a number makes
         // int.Parse throw.
-        string name = go.name.Substring(go.name.LastIndexOf("_") + 1);
-        ChangeNailShape(int.Parse(name));
+        string shapeNumber = go.name.Substring(go.name.LastIndexOf("_") + 1);
+        ChangeNailShape(int.Parse(shapeNumber));
         GamePageManager.gamePageInstance.PlaySucessParticle();
         GamePageManager.gamePageInstance.PlayGeneralRandomSound();
     }
@@ -412,8 +412,7 @@ public class HandViewController : BaseView
         {
             // Five template nails are created so every finger has a nail under handNailsContainer
             // before ChangeNailShape or OnClickOneFinger looks them up by number.
-            var nail1 = Instantiate(nailTemplate);
-            CloneNailToHand(nail1, i);
+            MoveNailToHand(Instantiate(nailTemplate), i);
         }
     }
 
@@ -421,34 +420,34 @@ public class HandViewController : BaseView
     /// <summary>
     /// 修改指甲形状
     /// </summary>
-    private void ChangeNailShape(int idx)
+    private void ChangeNailShape(int shapeId)
     {
         // Every shape has two files side by side: an alpha mask at an even number and the colour
         // art just before it. For example, shape 3 loads 6.png as the mask and 5.png as the
         // colour.
-        string pathAlpha = string.Format("level6/finger/form/{0}.png", idx * 2);
-        string pathRGB = string.Format("level6/finger/form/{0}.png", idx * 2 - 1);
+        string pathAlpha = string.Format("level6/finger/form/{0}.png", shapeId * 2);
+        string pathRGB = string.Format("level6/finger/form/{0}.png", shapeId * 2 - 1);
         StartCoroutine(LoadTexture(pathAlpha, (t) =>
         {
             // The new shape is applied to all five nails, not only the one being designed, which
             // sits in the finger view while its finger is open.
             for (int i = 1; i <= 5; i++)
             {
-                var nail1 = handNailsContainer.Find(string.Format("{0}", i)) ?? fingerContainer.Find(string.Format("{0}", i));
-                var rt = nail1.Find("canvas").GetComponent<RenderTexturePainter>();
-                rt.maskTexture = t;
+                var nailContainer = handNailsContainer.Find(string.Format("{0}", i)) ?? fingerContainer.Find(string.Format("{0}", i));
+                var painter = nailContainer.Find("canvas").GetComponent<RenderTexturePainter>();
+                painter.maskTexture = t;
 
-                var nailSr = nail1.Find("nail").GetComponent<SpriteRenderer>();
-                var maskSr = nail1.Find("mask").GetComponent<SpriteRenderer>();
+                var nailSr = nailContainer.Find("nail").GetComponent<SpriteRenderer>();
+                var maskSr = nailContainer.Find("mask").GetComponent<SpriteRenderer>();
                 nailSr.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.one * 0.5f);
                 maskSr.sprite = nailSr.sprite;
-                var nailCollisions = nail1.Find("nailCollisions");
+                var nailCollisions = nailContainer.Find("nailCollisions");
                 // nailCollisions holds six children, one per shape. Only the child for this shape
-                // (idx 1 to 6) stays active, and the designed nail's becomes nailRange, so later
-                // drops are tested against the matching outline.
+                // (shapeId 1 to 6) stays active, and the designed nail's becomes nailRange, so
+                // later drops are tested against the matching outline.
                 for (int j = 0; j < 6; j++)
                 {
-                    if (j + 1 == idx)
+                    if (j + 1 == shapeId)
                     {
                         nailCollisions.GetChild(j).gameObject.SetActive(true);
                         if (i == m_curDesignFingerIdx) nailRange = nailCollisions.GetChild(j).GetComponent<Collider2D>();
@@ -464,8 +463,8 @@ public class HandViewController : BaseView
         {
             for (int i = 1; i <= 5; i++)
             {
-                var nail1 = handNailsContainer.Find(string.Format("{0}", i)) ?? fingerContainer.Find(string.Format("{0}", i));
-                var nailSr = nail1.Find("nail_1").GetComponent<SpriteRenderer>();
+                var nailContainer = handNailsContainer.Find(string.Format("{0}", i)) ?? fingerContainer.Find(string.Format("{0}", i));
+                var nailSr = nailContainer.Find("nail_1").GetComponent<SpriteRenderer>();
                 nailSr.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.one * 0.5f);
 
             }
@@ -546,31 +545,29 @@ public class HandViewController : BaseView
 
             Image icon = go.transform.Find("Icon").GetComponent<Image>();
 
-            GameObject diamod = new GameObject(icon.sprite.name);
+            GameObject sticker = new GameObject(icon.sprite.name);
 
-            diamod.transform.parent = decorationsContainer;
-            float offsetX = 0;
-            float offsetY = 0;
+            sticker.transform.parent = decorationsContainer;
             // Each new sticker sits 0.1 further toward the camera, so later stickers draw over
             // earlier ones. For example, the 5th hand sticker gets z = -0.5.
-            diamod.transform.localPosition = new Vector3(offsetX, offsetY, -handStickerIdx * 0.1f);
-            diamod.transform.localScale = Vector3.one;
-            diamod.layer = LayerMask.NameToLayer("Default");
+            sticker.transform.localPosition = new Vector3(0, 0, -handStickerIdx * 0.1f);
+            sticker.transform.localScale = Vector3.one;
+            sticker.layer = LayerMask.NameToLayer("Default");
 
-            SpriteRenderer stickerImage = diamod.AddComponent<SpriteRenderer>();
+            SpriteRenderer stickerRenderer = sticker.AddComponent<SpriteRenderer>();
 
             // The collider is added only after the sprite has loaded, so its box fits the loaded
             // sprite size.
-            StartCoroutine(LoadSpriteAndReplace(url, stickerImage, (obj) =>
+            StartCoroutine(LoadSpriteAndReplace(url, stickerRenderer, (obj) =>
             {
-                var bc = diamod.AddComponent<BoxCollider2D>();
+                var bc = sticker.AddComponent<BoxCollider2D>();
                 bc.isTrigger = true;
             }));
-            stickerImage.sortingLayerName = "Default";
-            stickerImage.sortingOrder = 20;
+            stickerRenderer.sortingLayerName = "Default";
+            stickerRenderer.sortingOrder = 20;
 
 
-            var drager = diamod.AddComponent<SpriteDrag>();
+            var drager = sticker.AddComponent<SpriteDrag>();
             drager.dragRayCastMask = 1 << LayerMask.NameToLayer("Default");
             drager.dropRayCastMask = 1 << LayerMask.NameToLayer("Default");
             drager.dragCheckUGUI = false;
@@ -594,11 +591,11 @@ public class HandViewController : BaseView
                 }
                 if (!isIn)
                 {
-                    var temp = obj.transform;
+                    var stickerTransform = obj.transform;
                     GameObject.Destroy(obj);
-                    temp.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+                    stickerTransform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
                     {
-                        GameObject.Destroy(temp.gameObject);
+                        GameObject.Destroy(stickerTransform.gameObject);
                     });
                 }
             });
@@ -620,7 +617,7 @@ public class HandViewController : BaseView
                     // value between -0.1 and 0.1, giving a wobble. The x and y changes add up from
                     // frame to frame until the sticker is back inside, where the scale resets to
                     // one.
-                    float value = Mathf.Sin((float)Time.frameCount) * 0.1f;
+                    float value = Mathf.Sin(Time.frameCount) * 0.1f;
                     drager.transform.localScale += new Vector3(value, value, 1);
                 }
                 else
@@ -631,7 +628,7 @@ public class HandViewController : BaseView
 
 
             });
-            GamePageManager.gamePageInstance.PlaySuccessSmallParticle(diamod.transform.position);
+            GamePageManager.gamePageInstance.PlaySuccessSmallParticle(sticker.transform.position);
         }
         else
         {
@@ -650,31 +647,29 @@ public class HandViewController : BaseView
 
             Image icon = go.transform.Find("Icon").GetComponent<Image>();
 
-            GameObject diamod = new GameObject(icon.sprite.name);
+            GameObject sticker = new GameObject(icon.sprite.name);
 
-            diamod.transform.parent = decorationsContainer;
-            float offsetX = 0;
-            float offsetY = 0;
-            diamod.transform.localPosition = new Vector3(offsetX, offsetY, -nailStickerIdx * 0.1f);
-            diamod.transform.localScale = Vector3.one;
-            diamod.layer = LayerMask.NameToLayer("Default");
+            sticker.transform.parent = decorationsContainer;
+            sticker.transform.localPosition = new Vector3(0, 0, -nailStickerIdx * 0.1f);
+            sticker.transform.localScale = Vector3.one;
+            sticker.layer = LayerMask.NameToLayer("Default");
 
-            SpriteRenderer stickerImage = diamod.AddComponent<SpriteRenderer>();
+            SpriteRenderer stickerRenderer = sticker.AddComponent<SpriteRenderer>();
             // The stencil material is what limits a nail sticker's drawing to the nail shape. The
             // icon sprite shows until the sprite from url has loaded.
-            stickerImage.material = stencilDwawInMask;
-            stickerImage.sprite = icon.sprite;
+            stickerRenderer.material = stencilDwawInMask;
+            stickerRenderer.sprite = icon.sprite;
 
-            StartCoroutine(LoadSpriteAndReplace(url, stickerImage, (obj) =>
+            StartCoroutine(LoadSpriteAndReplace(url, stickerRenderer, (obj) =>
             {
-                var bc = diamod.AddComponent<BoxCollider2D>();
+                var bc = sticker.AddComponent<BoxCollider2D>();
                 bc.isTrigger = true;
             }));
-            stickerImage.sortingLayerName = "Default";
-            stickerImage.sortingOrder = 20;
+            stickerRenderer.sortingLayerName = "Default";
+            stickerRenderer.sortingOrder = 20;
 
 
-            var drager = diamod.AddComponent<SpriteDrag>();
+            var drager = sticker.AddComponent<SpriteDrag>();
             drager.dragRayCastMask = 1 << LayerMask.NameToLayer("Default");
             drager.dropRayCastMask = 1 << LayerMask.NameToLayer("Default");
             drager.dragCheckUGUI = false;
@@ -698,11 +693,11 @@ public class HandViewController : BaseView
                 }
                 if (!isIn)
                 {
-                    var temp = obj.transform;
+                    var stickerTransform = obj.transform;
                     GameObject.Destroy(obj);
-                    temp.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+                    stickerTransform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
                     {
-                        GameObject.Destroy(temp.gameObject);
+                        GameObject.Destroy(stickerTransform.gameObject);
                     });
                 }
             });
@@ -720,7 +715,7 @@ public class HandViewController : BaseView
                 }
                 if (!isIn)
                 {
-                    float value = Mathf.Sin((float)Time.frameCount) * 0.1f;
+                    float value = Mathf.Sin(Time.frameCount) * 0.1f;
                     drager.transform.localScale += new Vector3(value, value, 1);
                 }
                 else
@@ -731,7 +726,7 @@ public class HandViewController : BaseView
 
 
             });
-            GamePageManager.gamePageInstance.PlaySuccessSmallParticle(diamod.transform.position);
+            GamePageManager.gamePageInstance.PlaySuccessSmallParticle(sticker.transform.position);
         }
         else
         {
@@ -855,7 +850,7 @@ public class HandViewController : BaseView
     /// </summary>
     /// <param name="nailContainer"></param>
     /// <param name="handNailIdx"></param>
-    void CloneNailToHand(Transform nailContainer, int handNailIdx)
+    void MoveNailToHand(Transform nailContainer, int handNailIdx)
     {
         string name = string.Format("{0}", handNailIdx);
         // On first selection the hand has no nails yet. When a girl is picked again, her old nail
@@ -875,42 +870,41 @@ public class HandViewController : BaseView
         }
 
 
-        // This reparents the given transform itself; no copy is made despite the method name.
-        var nailClone = nailContainer;
-        nailClone.name = name;
-        nailClone.SetParent(handNailsContainer);
-        nailClone.gameObject.SetActive(true);
+        // This reparents the given transform itself; no copy is made.
+        nailContainer.name = name;
+        nailContainer.SetParent(handNailsContainer);
+        nailContainer.gameObject.SetActive(true);
         // Each finger number 1 to 5 has its own fixed rotation, scale and position over the hand
         // sprite. Any other index leaves the nail at the transform it arrived with.
         if (handNailIdx == 1)
         {
-            nailClone.transform.localRotation = Quaternion.Euler(-0.01f, -38.15f, -31.64f);
-            nailClone.transform.localScale = new Vector3(0.3f, 0.3f);
-            nailClone.transform.localPosition = new Vector3(3.17f, 1.38f);
+            nailContainer.localRotation = Quaternion.Euler(-0.01f, -38.15f, -31.64f);
+            nailContainer.localScale = new Vector3(0.3f, 0.3f);
+            nailContainer.localPosition = new Vector3(3.17f, 1.38f);
         }
         else if (handNailIdx == 2)
         {
-            nailClone.transform.localRotation = Quaternion.Euler(0, 0, -7.63f);
-            nailClone.transform.localScale = new Vector3(0.27f, 0.27f);
-            nailClone.transform.localPosition = new Vector3(1.597f, 4.895f);
+            nailContainer.localRotation = Quaternion.Euler(0, 0, -7.63f);
+            nailContainer.localScale = new Vector3(0.27f, 0.27f);
+            nailContainer.localPosition = new Vector3(1.597f, 4.895f);
         }
         else if (handNailIdx == 3)
         {
-            nailClone.transform.localRotation = Quaternion.Euler(0, 0, -1.34f);
-            nailClone.transform.localScale = new Vector3(0.3f, 0.3f);
-            nailClone.transform.localPosition = new Vector3(-0.006f, 5.539f);
+            nailContainer.localRotation = Quaternion.Euler(0, 0, -1.34f);
+            nailContainer.localScale = new Vector3(0.3f, 0.3f);
+            nailContainer.localPosition = new Vector3(-0.006f, 5.539f);
         }
         else if (handNailIdx == 4)
         {
-            nailClone.transform.localRotation = Quaternion.Euler(0, 0, 4.11f);
-            nailClone.transform.localScale = new Vector3(0.3f, 0.3f);
-            nailClone.transform.localPosition = new Vector3(-1.489f, 5.091f);
+            nailContainer.localRotation = Quaternion.Euler(0, 0, 4.11f);
+            nailContainer.localScale = new Vector3(0.3f, 0.3f);
+            nailContainer.localPosition = new Vector3(-1.489f, 5.091f);
         }
         else if (handNailIdx == 5)
         {
-            nailClone.transform.localRotation = Quaternion.Euler(0, 0, 23.8f);
-            nailClone.transform.localScale = new Vector3(0.25f, 0.25f);
-            nailClone.transform.localPosition = new Vector3(-3.344f, 3.181f);
+            nailContainer.localRotation = Quaternion.Euler(0, 0, 23.8f);
+            nailContainer.localScale = new Vector3(0.25f, 0.25f);
+            nailContainer.localPosition = new Vector3(-3.344f, 3.181f);
         }
     }
 }

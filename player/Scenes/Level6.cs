@@ -10,7 +10,7 @@ namespace Scenes
     /// </summary>
     public static class Level6
     {
-        // Where the hand's five nails sit on the hand (HandViewController.CloneNailToHand).
+        // Where the hand's five nails sit on the hand (HandViewController.MoveNailToHand).
         static readonly Vector2[] s_fingers =
         {
             new Vector2(3.17f, 1.38f), new Vector2(1.597f, 4.895f), new Vector2(-0.006f, 5.539f),
