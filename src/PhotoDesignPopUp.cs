@@ -142,12 +142,12 @@ public class PhotoDesignPopUp : BasePopUp
     public void ChangeColor(GameObject go){
         // The suffix after the last "_" picks the pen: "-1" gives the colourful line, and any
         // other value is a 1-based index into drawColors.
-        var index = go.name.Substring(go.name.LastIndexOf("_") + 1);
-        if (index == "-1") {
+        var suffix = go.name.Substring(go.name.LastIndexOf("_") + 1);
+        if (suffix == "-1") {
             drawPaint.paintType = RenderTexturePainter.PaintType.DrawColorfulLine;
         } else {
             drawPaint.paintType = RenderTexturePainter.PaintType.DrawLine;
-            drawPaint.penColor = drawColors[int.Parse(index) - 1];
+            drawPaint.penColor = drawColors[int.Parse(suffix) - 1];
         }
         GamePageManager.gamePageInstance.PlayGeneralRandomSound ();
     }
@@ -181,66 +181,66 @@ public class PhotoDesignPopUp : BasePopUp
         if(stickerContainer.childCount < 20){
             GamePageManager.gamePageInstance.PlayGeneralRandomSound ();
             var image = go.transform.Find ("Icon").GetComponent<Image> ();
-            var obj = new GameObject (image.sprite.name);
-            obj.transform.parent = stickerContainer;
+            var sticker = new GameObject (image.sprite.name);
+            sticker.transform.parent = stickerContainer;
             var x = Random.Range (-1.8f, 1.8f);
             var y = Random.Range (-1.8f, 1.8f);
-            obj.transform.localPosition = new Vector3 (x, y, 0);
-            obj.transform.localScale = Vector3.one; 
-            obj.layer = LayerMask.NameToLayer("UI");
+            sticker.transform.localPosition = new Vector3 (x, y, 0);
+            sticker.transform.localScale = Vector3.one; 
+            sticker.layer = LayerMask.NameToLayer("UI");
 
-            var sr = obj.AddComponent<SpriteRenderer> ();
+            var sr = sticker.AddComponent<SpriteRenderer> ();
             sr.sprite = image.sprite;
             sr.sortingLayerName = "UI";
             sr.sortingOrder = 5;
-            var collider = obj.AddComponent<BoxCollider2D>();
+            var collider = sticker.AddComponent<BoxCollider2D>();
             collider.isTrigger = true;
-            var drager = obj.AddComponent<SpriteDrag> ();
+            var drager = sticker.AddComponent<SpriteDrag> ();
             drager.dragRayCastMask = 1 << LayerMask.NameToLayer("UI");
             drager.dropRayCastMask = 1 << LayerMask.NameToLayer("UI");
             drager.dragCheckUGUI = false;
             drager.dragOffsetZ = -1;
             drager.isDragOriginPoint = true;
             drager.dragOffset = new Vector2(-0.25f, 0.25f);
-            drager.OnEndDragAction += (SpriteDrag obj2) =>
+            drager.OnEndDragAction += (SpriteDrag drag) =>
             {
-                obj2.transform.localScale = Vector3.one;
+                drag.transform.localScale = Vector3.one;
                 // On release, a sticker whose pivot lies outside rangeCollider loses its drag
                 // component and shrinks away before being destroyed.
-                var overlap = Physics2D.OverlapPointAll(obj2.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
-                bool isDel = false;
-                foreach(var collider2 in overlap){
-                    if(collider2 == rangeCollider){
-                        isDel = true;
+                var overlap = Physics2D.OverlapPointAll(drag.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
+                bool isIn = false;
+                foreach(var item in overlap){
+                    if(item == rangeCollider){
+                        isIn = true;
                         break;
                     }
                 }
-                if(!isDel){
-                    var temp = obj2.transform;
-                    Destroy(obj2);
-                    temp.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() => Destroy(temp.gameObject));
+                if(!isIn){
+                    var stickerTransform = drag.transform;
+                    Destroy(drag);
+                    stickerTransform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() => Destroy(stickerTransform.gameObject));
                 }
             };
-            drager.OnDragAction += (SpriteDrag obj2) =>
+            drager.OnDragAction += (SpriteDrag drag) =>
             {
-                var overlap = Physics2D.OverlapPointAll(obj2.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
-                bool isDel = false;
-                foreach(var collider2 in overlap){
-                    if(collider2 == rangeCollider){
-                        isDel = true;
+                var overlap = Physics2D.OverlapPointAll(drag.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
+                bool isIn = false;
+                foreach(var item in overlap){
+                    if(item == rangeCollider){
+                        isIn = true;
                         break;
                     }
                 }
-                if(!isDel){
+                if(!isIn){
                     // While dragged outside the range, the scale wobbles each frame as a warning,
                     // and it is reset to 1 once the sticker is back inside.
-                    var z = Mathf.Sin(Time.frameCount) * 0.1f;
-                    drager.transform.localScale += new Vector3(z, z, 1);
+                    var value = Mathf.Sin(Time.frameCount) * 0.1f;
+                    drager.transform.localScale += new Vector3(value, value, 1);
                 }else{
-                    obj2.transform.localScale = Vector3.one;
+                    drag.transform.localScale = Vector3.one;
                 }
             };
-            PlayParticle(obj.transform.position);
+            PlayParticle(sticker.transform.position);
 
         }else{
             AudioManager.Instance.PlaySoundEffect ("UI/Error", 1f, 0.2f);
