@@ -19,8 +19,6 @@ public class MemoryUIController : MonoBehaviour {
 	public RectTransform[] benchOkArray;
 	#endregion
 
-	private static UnityAction io;
-
 	bool[] m_playedArray = new bool[4];
 
 	#region Init
@@ -33,8 +31,8 @@ public class MemoryUIController : MonoBehaviour {
 
 	private void SetToolIconsClickSound(RectTransform icons) {
 		if (icons) {
-			UITouchScale[] uITouchScales = icons.GetComponentsInChildren<UITouchScale>(true);
-			foreach (UITouchScale item in uITouchScales) {
+			UITouchScale[] targets = icons.GetComponentsInChildren<UITouchScale>(true);
+			foreach (UITouchScale item in targets) {
 				item.clickSound = null;
 				item.onTouchClick.AddListener(delegate {
 					GamePageManager.gamePageInstance.PlayClickIconsSound();
@@ -92,7 +90,7 @@ public class MemoryUIController : MonoBehaviour {
 	public void ShowSecondBar(RectTransform bar) {
 		// Does nothing if bar is already the shown child, so repeated clicks do not restart the
 		// slide animation.
-		if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0) as RectTransform) {
+		if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0)) {
 			// Only the first child is cleared, so the content is expected to hold at most one bar.
 			ClearSecondBarContent();
 
@@ -120,7 +118,7 @@ public class MemoryUIController : MonoBehaviour {
 	#region 角色说话
 	public void PlayToolVoice(int voiceId) {
 		// Valid ids are 1 to 4, matching the four slots of m_playedArray.
-		if (voiceId > 0 && voiceId <= 4) {
+		if (voiceId > 0 && voiceId <= m_playedArray.Length) {
 			// Each voice line plays at most once per controller instance.
 			if (!m_playedArray[voiceId - 1]) {
 				m_playedArray[voiceId - 1] = true;

@@ -245,20 +245,20 @@ public class MemoryViewController : BaseView {
     {
         uiController.ClearSecondBarContent();
 
-        RectTransform dressIcon = uiController.transform.Find(strTemplate) as RectTransform;
-        RectTransform cloneDress = uiController.transform.Find(strClone) as RectTransform;
+        RectTransform templateList = uiController.transform.Find(strTemplate) as RectTransform;
+        RectTransform oldCloneList = uiController.transform.Find(strClone) as RectTransform;
         // The previous clone list is destroyed at once so the Find above cannot return it next
         // time, and the new list can reuse the same name.
-        if (cloneDress != null)
-            DestroyImmediate(cloneDress.gameObject);
+        if (oldCloneList != null)
+            DestroyImmediate(oldCloneList.gameObject);
 
         GameObject itemList = new GameObject(strClone);
         itemList.transform.SetParent(uiController.transform);
         itemList.transform.localScale = Vector3.one;
         itemList.transform.localPosition = Vector3.zero;
-        float vertical = 10;
+        float spacing = 10;
         VerticalLayoutGroup vGroup = itemList.AddComponent<VerticalLayoutGroup>();
-        vGroup.spacing = vertical;
+        vGroup.spacing = spacing;
 
         itemList.AddComponent<ToggleGroup>();
 
@@ -267,13 +267,13 @@ public class MemoryViewController : BaseView {
             int id = idList[i];
             // Ids are 1-based, so id n uses template child n-1. The template must have at least
             // maxId children, for example 12 for pants, shoes and socks.
-            RectTransform icon = dressIcon.GetChild(id - 1) as RectTransform;
-            RectTransform go = Instantiate(icon);
-            go.SetParent(itemList.transform);
-            go.transform.localPosition = Vector3.zero;
-            go.transform.localScale = icon.localScale;
+            RectTransform icon = templateList.GetChild(id - 1) as RectTransform;
+            RectTransform iconClone = Instantiate(icon);
+            iconClone.SetParent(itemList.transform);
+            iconClone.transform.localPosition = Vector3.zero;
+            iconClone.transform.localScale = icon.localScale;
 
-            ToolIconButton toolIconButton = go.GetComponent<ToolIconButton>();
+            ToolIconButton toolIconButton = iconClone.GetComponent<ToolIconButton>();
             // id is copied per iteration, so each icon reports its own id rather than the last one
             // in the loop.
             toolIconButton.onClickEvent.AddListener(() =>
@@ -297,7 +297,7 @@ public class MemoryViewController : BaseView {
 
         // Each icon is taken as 132 high, with 10 spacing between icons and none after the last.
         // For example, 4 icons give (132 + 10) * 4 - 10 = 558.
-        itemList.GetComponent<RectTransform>().sizeDelta = new Vector2(131, (132 + vertical) * itemList.transform.childCount - vertical);
+        itemList.GetComponent<RectTransform>().sizeDelta = new Vector2(131, (132 + spacing) * itemList.transform.childCount - spacing);
     }
 
     void HideButton()
