@@ -292,12 +292,12 @@ public class ModelController : BaseView
     public void ChangePant(GameObject go)
     {
         string str = go.name.Substring(go.name.LastIndexOf("_") + 1);
-        int jacketIndex = int.Parse(str);
-        if (jacketIndex <= 0)
+        int pantIndex = int.Parse(str);
+        if (pantIndex <= 0)
         {
-            jacketIndex = 1;
+            pantIndex = 1;
         }
-        ChangePant(jacketIndex);
+        ChangePant(pantIndex);
         PlayParticle(pantPos.position);
     }
     void ChangePant(int idx)
@@ -456,15 +456,15 @@ public class ModelController : BaseView
                 hair5.gameObject.SetActive(false);
                 hair6.gameObject.SetActive(false);
 
-                string path1 = $"hairpage/hair/1_1/{colorIdx}.png";
+                string path1_1 = $"hairpage/hair/1_1/{colorIdx}.png";
                 // Hair and makeup callbacks have no null fallback, so a missing file passes null
                 // into the armature.
-                StartCoroutine(LoadTexture(path1, (tx) =>
+                StartCoroutine(LoadTexture(path1_1, (tx) =>
                 {
                     armature.ChangeSpriteMesh("hair1", tx);
                 }));
-                string path2 = $"hairpage/hair/1_2/{colorIdx}.png";
-                StartCoroutine(LoadTexture(path2, (tx) =>
+                string path1_2 = $"hairpage/hair/1_2/{colorIdx}.png";
+                StartCoroutine(LoadTexture(path1_2, (tx) =>
                 {
                     armature.ChangeSpriteFrame("hair1_2", tx);
                 }));
@@ -478,8 +478,8 @@ public class ModelController : BaseView
                 hair5.gameObject.SetActive(false);
                 hair6.gameObject.SetActive(false);
 
-                string path = $"hairpage/hair/2/{colorIdx}.png";
-                StartCoroutine(LoadTexture(path, (tx) =>
+                string path2 = $"hairpage/hair/2/{colorIdx}.png";
+                StartCoroutine(LoadTexture(path2, (tx) =>
                 {
                     armature.ChangeSpriteFrame("hair2", tx);
                 }));
