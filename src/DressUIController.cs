@@ -100,9 +100,7 @@ public class DressUIController : MonoBehaviour
     /// </summary>
     private void ResetBarToggle(RectTransform barIcon)
     {
-        ToggleGroup _s1 = barIcon.GetComponent<ToggleGroup>();
-        _s1.SetAllTogglesOff();
-        return;
+        barIcon.GetComponent<ToggleGroup>().SetAllTogglesOff();
     }
 
     public void ShowBench()
@@ -126,7 +124,7 @@ public class DressUIController : MonoBehaviour
     {
         // Showing the bar already in place does nothing, so its toggles and slide-in stay as they
         // were.
-        if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0) as RectTransform)
+        if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0))
         {
             
             ClearSecondBarContent();
@@ -224,13 +222,13 @@ public class DressUIController : MonoBehaviour
     {
         if(idx < benchOkArray.Length)
         {
-            RectTransform _t = benchOkArray[idx];
-            if (_t != null)
+            RectTransform ok = benchOkArray[idx];
+            if (ok != null)
             {
                 // Marks below scale 0.5 count as hidden; visible ones are not animated again.
-                if (_t.transform.localScale.x < 0.5f)
+                if (ok.transform.localScale.x < 0.5f)
                 {
-                    _t.DOScale(Vector3.one, 0.2f);
+                    ok.DOScale(Vector3.one, 0.2f);
                 }
             }
         }

@@ -70,10 +70,10 @@ public class DressViewController : BaseView
             AudioManager.Instance.PlaySoundEffect("lv1/16");
         }
 
-        DG.Tweening.Sequence _s1 = DOTween.Sequence();
-        _s1.Append(model.transform.DOLocalMove(new Vector3(-10.45f, -20.0f), 1.0f).SetEase(Ease.Linear));
-        _s1.Join(model.transform.DOScale(1.2f, 1.0f).SetEase(Ease.Linear));
-        _s1.AppendCallback(delegate ()
+        Sequence seq = DOTween.Sequence();
+        seq.Append(model.transform.DOLocalMove(new Vector3(-10.45f, -20.0f), 1.0f).SetEase(Ease.Linear));
+        seq.Join(model.transform.DOScale(1.2f, 1.0f).SetEase(Ease.Linear));
+        seq.AppendCallback(delegate ()
         {
             DressPageManager.Instance.uiController.ShowBench();
         });
@@ -89,22 +89,22 @@ public class DressViewController : BaseView
         DressPageManager.Instance.uiController.ResetBench();
         DressPageManager.Instance.uiController.HideBench();
 
-        DG.Tweening.Sequence _s1 = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence();
 
         if (model == model1)
         {
             model2.transform.DOLocalMove(new Vector3(-1.7f, -6.75f), 1.0f).SetEase(Ease.Linear);
-            _s1.Append(model1.transform.DOLocalMove(new Vector3(-5.41f, -6.75f), 1.0f).SetEase(Ease.Linear));
-            _s1.Join(model1.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
+            seq.Append(model1.transform.DOLocalMove(new Vector3(-5.41f, -6.75f), 1.0f).SetEase(Ease.Linear));
+            seq.Join(model1.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
         }
         else
         {
             model1.transform.DOLocalMove(new Vector3(-5.41f, -6.75f), 1.0f).SetEase(Ease.Linear);
-            _s1.Append(model2.transform.DOLocalMove(new Vector3(-1.7f, -6.75f), 1.0f).SetEase(Ease.Linear));
-            _s1.Join(model2.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
+            seq.Append(model2.transform.DOLocalMove(new Vector3(-1.7f, -6.75f), 1.0f).SetEase(Ease.Linear));
+            seq.Join(model2.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
         }
         // The girls can be picked again only once they are back.
-        _s1.AppendCallback(delegate ()
+        seq.AppendCallback(delegate ()
         {
             model1.transform.Find("Touch").GetComponent<BoxCollider2D>().enabled = true;
             model2.transform.Find("Touch").GetComponent<BoxCollider2D>().enabled = true;

@@ -194,7 +194,7 @@ public class HairUIController : MonoBehaviour
     {
         // Re-showing the bar that is already mounted does nothing, so its elastic drop does not
         // replay.
-        if(m_SecondContent.childCount==0 || bar!=(m_SecondContent.GetChild(0) as RectTransform))
+        if(m_SecondContent.childCount==0 || bar!=m_SecondContent.GetChild(0))
         {
             ClearSecondBarContent();
             bar.gameObject.SetActive(true);
@@ -289,7 +289,7 @@ public class HairUIController : MonoBehaviour
     /// </summary>
     public void PlayToolVoice(int voiceId)
     {
-        if(voiceId>0 && voiceId <= 5)
+        if(voiceId>0 && voiceId <= m_playedArray.Length)
         {
             if(!m_playedArray[voiceId-1])
             {

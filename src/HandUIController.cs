@@ -78,12 +78,12 @@ public class HandUIController : MonoBehaviour {
         if(m_SecondContent.childCount > 0)
         {
             // The content holds one bar at a time, so only child 0 is moved out.
-            var tran = m_SecondContent.GetChild(0) as RectTransform;
+            var oldBar = m_SecondContent.GetChild(0) as RectTransform;
             // Reparented to this controller and parked off-screen and inactive so it can be shown
             // again later without being destroyed.
-            tran.SetParent(transform);
-            tran.anchoredPosition = new Vector2(2000, 2000);
-            tran.gameObject.SetActive(false);
+            oldBar.SetParent(transform);
+            oldBar.anchoredPosition = new Vector2(2000, 2000);
+            oldBar.gameObject.SetActive(false);
         }
     }
 
@@ -100,7 +100,7 @@ public class HandUIController : MonoBehaviour {
     {
         // Rebuilds only when a different bar is requested; asking again for the bar already shown
         // leaves it and its tween untouched.
-        if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0) as RectTransform)
+        if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0))
         {
             ClearSecondBarContent();
 
@@ -124,7 +124,7 @@ public class HandUIController : MonoBehaviour {
     //  显示材料架
     public void ShowBench(int idx)
     {
-        var s = DOTween.Sequence();
+        var seq = DOTween.Sequence();
         bench.gameObject.SetActive(true);
         // Input is blocked for the whole sequence and released only by the final callback.
         BlockLayer.Show("BlockLayer2");
@@ -132,17 +132,17 @@ public class HandUIController : MonoBehaviour {
         // panel swaps in while hidden.
         if (bench.localPosition.x < 100)
         {
-            s.Append(bench.DOAnchorPosX(310, 0.4f).SetEase(Ease.InBack));
+            seq.Append(bench.DOAnchorPosX(310, 0.4f).SetEase(Ease.InBack));
         }
         // Runs after the slide-out: only child idx-1 is shown, and idx values other than 1 or 2
         // hide both panels.
-        s.AppendCallback(delegate()
+        seq.AppendCallback(delegate()
         {
             for (int i = 0; i < 2; i++)
             {
                 if (idx == i + 1)
                 {
-                    var child = bench.GetChild(i) as RectTransform;
+                    var child = bench.GetChild(i);
                     child.gameObject.SetActive(true);
 
                     var childGroup = child.GetComponent<ToggleGroup>();
@@ -161,9 +161,9 @@ public class HandUIController : MonoBehaviour {
             ClearSecondBarContent();
         });
 
-        s.Append(bench.DOAnchorPosX(10, 0.4f).SetEase(Ease.OutBack));
+        seq.Append(bench.DOAnchorPosX(10, 0.4f).SetEase(Ease.OutBack));
 
-        s.AppendCallback(delegate()
+        seq.AppendCallback(delegate()
         {
             BlockLayer.Remove();
         });
@@ -193,8 +193,7 @@ public class HandUIController : MonoBehaviour {
         // Only the first two bench children are panels; both are hidden until ShowBench picks one.
         for (int i = 0; i < 2; i++)
         {
-            var child = bench.GetChild(i) as RectTransform;
-            child.gameObject.SetActive(false);
+            bench.GetChild(i).gameObject.SetActive(false);
         }
     }
 

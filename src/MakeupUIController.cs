@@ -104,9 +104,7 @@ public class MakeupUIController : MonoBehaviour
     {
         // Assumes every bar passed in has a ToggleGroup; without one, GetComponent returns null
         // and the next line throws.
-        ToggleGroup _s1 = barIcon.GetComponent<ToggleGroup>();
-        _s1.SetAllTogglesOff();
-        return;
+        barIcon.GetComponent<ToggleGroup>().SetAllTogglesOff();
     }
 
     public IEnumerator ShowUI()
@@ -130,7 +128,7 @@ public class MakeupUIController : MonoBehaviour
     {
         // Showing the same bar again does nothing, so tapping the same tab twice does not replay
         // the slide-in or clear its toggles.
-        if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0) as RectTransform)
+        if (m_SecondContent.childCount == 0 || bar != m_SecondContent.GetChild(0))
         {
             ClearSecondBarContent();
             bar.gameObject.SetActive(true);
@@ -230,14 +228,14 @@ public class MakeupUIController : MonoBehaviour
         // A negative idx is not caught here and would throw on the array access.
         if(idx < benchOkArray.Length)
         {
-            RectTransform _t = benchOkArray[idx];
-            if (_t != null)
+            RectTransform ok = benchOkArray[idx];
+            if (ok != null)
             {
                 // The scale check stops a visible mark from being animated again on each
                 // CheckCompleteAll call.
-                if (_t.transform.localScale.x < 0.5f)
+                if (ok.transform.localScale.x < 0.5f)
                 {
-                    _t.DOScale(Vector3.one, 0.2f);
+                    ok.DOScale(Vector3.one, 0.2f);
                 }
             }
         }

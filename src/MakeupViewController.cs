@@ -73,11 +73,11 @@ public class MakeupViewController : BaseView
             AudioManager.Instance.PlaySoundEffect("lv1/16");
         }
 
-        DG.Tweening.Sequence _s1 = DOTween.Sequence();
-        _s1.Append(model.transform.DOLocalMove(new Vector3(-10.45f, -20.0f), 1.0f).SetEase(Ease.Linear));
-        _s1.Join(model.transform.DOScale(1.2f, 1.0f).SetEase(Ease.Linear));
+        Sequence seq = DOTween.Sequence();
+        seq.Append(model.transform.DOLocalMove(new Vector3(-10.45f, -20.0f), 1.0f).SetEase(Ease.Linear));
+        seq.Join(model.transform.DOScale(1.2f, 1.0f).SetEase(Ease.Linear));
         // The bench slides in only after the move and scale finish.
-        _s1.AppendCallback(delegate ()
+        seq.AppendCallback(delegate ()
         {
             MakeupPageManager.Instance.uiController.ShowBench();
         });
@@ -93,25 +93,25 @@ public class MakeupViewController : BaseView
         MakeupPageManager.Instance.uiController.ResetBench();
         MakeupPageManager.Instance.uiController.HideBench();
 
-        DG.Tweening.Sequence _s1 = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence();
 
         // The other model moves back at once, outside the sequence. The picked model runs in the
         // sequence so the callback waits for its move and scale.
         if (model == model1)
         {
             model2.transform.DOLocalMove(new Vector3(-1.7f, -6.75f), 1.0f).SetEase(Ease.Linear);
-            _s1.Append(model1.transform.DOLocalMove(new Vector3(-5.41f, -6.75f), 1.0f).SetEase(Ease.Linear));
-            _s1.Join(model1.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
+            seq.Append(model1.transform.DOLocalMove(new Vector3(-5.41f, -6.75f), 1.0f).SetEase(Ease.Linear));
+            seq.Join(model1.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
         }
         else
         {
             model1.transform.DOLocalMove(new Vector3(-5.41f, -6.75f), 1.0f).SetEase(Ease.Linear);
-            _s1.Append(model2.transform.DOLocalMove(new Vector3(-1.7f, -6.75f), 1.0f).SetEase(Ease.Linear));
-            _s1.Join(model2.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
+            seq.Append(model2.transform.DOLocalMove(new Vector3(-1.7f, -6.75f), 1.0f).SetEase(Ease.Linear));
+            seq.Join(model2.transform.DOScale(0.5f, 1.0f).SetEase(Ease.Linear));
         }
         // Colliders and m_isSelected are restored only after the return animation, so a tap cannot
         // start a new pick partway through.
-        _s1.AppendCallback(delegate ()
+        seq.AppendCallback(delegate ()
         {
             model1.transform.Find("Touch").GetComponent<BoxCollider2D>().enabled = true;
             model2.transform.Find("Touch").GetComponent<BoxCollider2D>().enabled = true;

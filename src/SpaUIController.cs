@@ -280,8 +280,7 @@ public class SpaUIController : MonoBehaviour
     {
         // Page n is shown by toggle n-1; page 1 scrolls the step list to the top and page 6 to the
         // end.
-        Transform elem = showBar.GetChild(page - 1);
-        elem.GetComponent<Toggle>().isOn = true;
+        showBar.GetChild(page - 1).GetComponent<Toggle>().isOn = true;
         if (page == 1)
         {
             showBar.DOAnchorPosY(0f, 0.2f);
@@ -382,7 +381,7 @@ public class SpaUIController : MonoBehaviour
     public void PlayToolVoice(int voiceId)
     {
         // Ids outside 1 to 16 are ignored, so they never index outside m_playedArray.
-        if (voiceId > 0 && voiceId <= 16)
+        if (voiceId > 0 && voiceId <= m_playedArray.Length)
         {
             if(!m_playedArray[voiceId-1])
             {
