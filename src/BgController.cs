@@ -68,14 +68,12 @@ public class BgController : MonoBehaviour {
             rayCastCamera = Camera.main;
         fixedY = dragTarget.position.y;
 
-        Vector3 tempL = Camera.main.ScreenToWorldPoint(Vector3.zero);
-        Vector3 left = transform.parent.InverseTransformPoint(tempL);
-        Vector3 tempR = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-        Vector3 right = transform.parent.InverseTransformPoint(tempR);
+        Vector3 left = transform.parent.InverseTransformPoint(Camera.main.ScreenToWorldPoint(Vector3.zero));
+        Vector3 right = transform.parent.InverseTransformPoint(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height)));
         // The limits are the parent-space screen edges shifted by 9.785 on each side, so the
         // background can never scroll past its own edge.
-        float width = (right.x - 9.785f);
-        float width2 = (left.x + 9.785f);
+        float minLocalX = right.x - 9.785f;
+        float maxLocalX = left.x + 9.785f;
 
         int unlockLevel = UnlockManager.instance.GetUnlockMapLevel();
 
@@ -84,10 +82,10 @@ public class BgController : MonoBehaviour {
         if (unlockLevel < 8) {
             Transform levelRoot = transform.GetChild(unlockLevel);
             float posX = -levelRoot.localPosition.x;
-            if (posX < width) {
-                posX = width;
-            } else if (posX > width2) {
-                posX = width2;
+            if (posX < minLocalX) {
+                posX = minLocalX;
+            } else if (posX > maxLocalX) {
+                posX = maxLocalX;
             }
 
             dragTarget.localPosition = new Vector3(posX, 0);
@@ -100,7 +98,7 @@ public class BgController : MonoBehaviour {
                 moveDirect = lastDirect;
                 dragTarget.localPosition = new Vector3(lastX, 0);
             } else {
-                dragTarget.localPosition = new Vector3(width2, 0);
+                dragTarget.localPosition = new Vector3(maxLocalX, 0);
             }
 
             isAutoMove = true;
@@ -108,8 +106,8 @@ public class BgController : MonoBehaviour {
 
         // The limits are worked out in parent local space but compared against
         // dragTarget.position, so they are converted to world x here.
-        Vector3 minWorld = dragTarget.parent.TransformPoint(new Vector3(width, transform.localPosition.y));
-        Vector3 maxWorld = dragTarget.parent.TransformPoint(new Vector3(width2, transform.localPosition.y));
+        Vector3 minWorld = dragTarget.parent.TransformPoint(new Vector3(minLocalX, transform.localPosition.y));
+        Vector3 maxWorld = dragTarget.parent.TransformPoint(new Vector3(maxLocalX, transform.localPosition.y));
 
         m_minX = minWorld.x;
         m_maxX = maxWorld.x;

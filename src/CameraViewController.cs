@@ -203,8 +203,8 @@ public class CameraViewController : BaseView
     /// time.
     /// </summary>
     public void CoinHoverSlot(SpriteCollisionTriggerTool tool){
-        var rb = tool.GetComponent<SpriteDrag> ();
-        rb.canDrag = false;
+        var drager = tool.GetComponent<SpriteDrag> ();
+        drager.canDrag = false;
         tool.hoverCollider2D.enabled = false;
         Destroy(tool.hoverCollider2D);
         HideHandTip ();

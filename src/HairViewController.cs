@@ -293,7 +293,7 @@ public class HairViewController : BaseView
         }
         else
         {
-            hairWater.color = new Color(1f, 1f, 1f, 1f - (float)m_drierHoverCount / 100f);
+            hairWater.color = new Color(1f, 1f, 1f, 1f - m_drierHoverCount / 100f);
         }
     }
 

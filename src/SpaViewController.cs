@@ -60,8 +60,6 @@ public class SpaViewController : BaseView
 	public TanTool scribbleTanTool;
 	private bool m_isTanOver;
 
-	static TweenCallback fw;
-
 	public void Init()
 	{
 		// Both texture keys must already be loaded, because the dictionary indexer throws if a key
@@ -682,13 +680,13 @@ public class SpaViewController : BaseView
 		}
 		m_steamHoverCount++;
 		m_tempHoverCount++;
-		// Steam progress is hover count over 300. At 150 hovers alpha is 0.5, and at 300 it is 1.
+		// Steam progress is hover count over 300. At 150 hovers it is 0.5, and at 300 it is 1.
 		// Any count above 300 is clamped to 1 and the step is marked done, so later hovers return
 		// early at the guard above.
-		float alpha = m_steamHoverCount / 300.0f;
+		float progress = m_steamHoverCount / 300.0f;
 		if (m_steamHoverCount > 300)
 		{
-			alpha = 1;
+			progress = 1;
 			m_isSteamOver = true;
 
 			// Clearing the collider slot and the dragging tips stops the steamer from detecting
@@ -718,9 +716,9 @@ public class SpaViewController : BaseView
 			// SpriteRenderer.
 			for (int i = 0; i < 3; i++)
 			{
-				wrinkle.GetChild(i).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1-alpha);
+				wrinkle.GetChild(i).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1-progress);
 			}
-			SpaPageManager.Instance.uiController.SetProgress(alpha);
+			SpaPageManager.Instance.uiController.SetProgress(progress);
 		}
 	}
 
