@@ -574,7 +574,7 @@ public class HandViewController : BaseView
             drager.dragOffsetZ = -1;
             drager.isDragOriginPoint = true;
             drager.dragOffset = new Vector2(-0.25f, 0.25f);
-            drager.OnEndDragAction += new Action<SpriteDrag>((obj) =>
+            drager.OnEndDragAction += (obj) =>
             {
                 obj.transform.localScale = Vector3.one;
                 // A sticker dropped where the point is not over this hand's range collider shrinks
@@ -598,8 +598,8 @@ public class HandViewController : BaseView
                         GameObject.Destroy(stickerTransform.gameObject);
                     });
                 }
-            });
-            drager.OnDragAction += new Action<SpriteDrag>((obj) =>
+            };
+            drager.OnDragAction += (obj) =>
             {
                 var colliders = Physics2D.OverlapPointAll(obj.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
                 bool isIn = false;
@@ -627,7 +627,7 @@ public class HandViewController : BaseView
 
 
 
-            });
+            };
             GamePageManager.gamePageInstance.PlaySuccessSmallParticle(sticker.transform.position);
         }
         else
@@ -676,7 +676,7 @@ public class HandViewController : BaseView
             drager.dragOffsetZ = -1;
             drager.isDragOriginPoint = true;
             drager.dragOffset = new Vector2(-0.25f, 0.25f);
-            drager.OnEndDragAction += new Action<SpriteDrag>((obj) =>
+            drager.OnEndDragAction += (obj) =>
             {
                 obj.transform.localScale = Vector3.one;
                 var colliders = Physics2D.OverlapPointAll(obj.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
@@ -700,8 +700,8 @@ public class HandViewController : BaseView
                         GameObject.Destroy(stickerTransform.gameObject);
                     });
                 }
-            });
-            drager.OnDragAction += new Action<SpriteDrag>((obj) =>
+            };
+            drager.OnDragAction += (obj) =>
             {
                 var colliders = Physics2D.OverlapPointAll(obj.transform.position, 1 << LayerMask.NameToLayer("DecorateRangeLayer"));
                 bool isIn = false;
@@ -725,7 +725,7 @@ public class HandViewController : BaseView
 
 
 
-            });
+            };
             GamePageManager.gamePageInstance.PlaySuccessSmallParticle(sticker.transform.position);
         }
         else
